@@ -42,7 +42,7 @@ public class BikeParticle : MonoBehaviour
         // Below 0.1 speed the direction stays zero, avoiding normalising a near-zero vector.
         if (m_locomotion.CurrentSpeed() > 0.1f)
         {
-            Vector2D.Dot(m_locomotion.CurrentSpeed2D().normalized, new Vector2D(this.transform.right));
+            direction = Vector2D.Dot(m_locomotion.CurrentSpeed2D().normalized, new Vector2D(this.transform.right));
         }
 
         // Direction in -1..1 turns the emitter up to 80 degrees around the up axis.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 
 public partial class InputGamepad : InputMethod
 {
@@ -6,6 +7,7 @@ public partial class InputGamepad : InputMethod
 
     float m_filteredSteer;
     float m_filteredAcceleration;
+    Action m_jumpCallback;
 
     #region MonoBehaviour
     void Update()
@@ -14,6 +16,11 @@ public partial class InputGamepad : InputMethod
         // to the raw value.
         m_filteredSteer = Mathf.Lerp(m_filteredSteer, Input.GetAxis("Horizontal"), m_filterStrength * Time.deltaTime);
         m_filteredAcceleration = Mathf.Lerp(m_filteredAcceleration, Input.GetAxis("Vertical"), m_filterStrength * Time.deltaTime);
+
+        if (m_jumpCallback != null && Input.GetButtonDown("Jump"))
+        {
+            m_jumpCallback();
+        }
     }
     #endregion //MonoBehaviour
 
@@ -22,6 +29,20 @@ public partial class InputGamepad : InputMethod
     {
         steering = m_filteredSteer;
         acceleration = m_filteredAcceleration;
+    }
+
+    public override void RegisterJumpEventReceiver(Action callback)
+    {
+        m_jumpCallback = callback;
+    }
+
+    public override bool InputActive()
+    {
+        return Mathf.Abs(m_filteredSteer) > 0.01f || Mathf.Abs(m_filteredAcceleration) > 0.01f;
+    }
+
+    protected override void OnAwake()
+    {
     }
     #endregion //public interface
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 
 public partial class InputTouch : InputMethod
 {
@@ -23,6 +24,7 @@ public partial class InputTouch : InputMethod
     bool m_touchActive;
     Vector3 m_drag;
     Vector3 m_invScreenSize;
+    Action m_jumpCallback;
 
     #region MonoBehaviour
     void Start()
@@ -39,6 +41,11 @@ public partial class InputTouch : InputMethod
 
     void Update()
     {
+        if (m_jumpCallback != null && Input.GetButtonDown("Jump"))
+        {
+            m_jumpCallback();
+        }
+
         if (Input.GetMouseButtonDown(0) && !m_touchActive)
         {
             m_touchPos = Input.mousePosition;
@@ -94,6 +101,20 @@ public partial class InputTouch : InputMethod
     {
         steering = m_filteredSteer;
         acceleration = m_filteredAcceleration;
+    }
+
+    public override void RegisterJumpEventReceiver(Action callback)
+    {
+        m_jumpCallback = callback;
+    }
+
+    public override bool InputActive()
+    {
+        return m_touchActive;
+    }
+
+    protected override void OnAwake()
+    {
     }
     #endregion //public interface
 }

@@ -52,7 +52,7 @@ public class InputUI : InputMethod
     /// Setting the mode also refreshes which buttons show and stores it in the saved settings, so
     /// it persists across sessions.
     /// </summary>
-    public UIControlMode InputMode { get { return m_controlMode; } set { m_controlMode = value; UpdateGUIForCurrentControlMode(); SaveManager.Settings.Current.inputMode = m_controlMode; } }
+    public UIControlMode InputMode { get { return m_controlMode; } set { m_controlMode = value; UpdateGUIForCurrentControlMode(); SaveManager.Settings.Current.inputMode = m_controlMode; SaveManager.Settings.Save(); } }
 
     protected override void OnAwake()
     {

@@ -1,17 +1,5 @@
 using UnityEngine;
 
-public enum CrashReason
-{
-    NoCrash,
-    ExtremSlope,
-    OutOfBounds,
-    ObstacleHit,
-    LostControl,
-    FallTime,
-    FallHeight,
-    ExternalTrigger
-}
-
 public class Locomotion3D : MonoBehaviour, ILocomotion
 {
     private enum InputState
