@@ -415,8 +415,9 @@ namespace UnityEngine
 			}
 			if (t.IsValueType || t.IsSerializable)
 			{
-				object copy = t.IsValueType ? value : Activator.CreateInstance(t, true);
 				if (t.IsValueType) return value;
+				object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				foreach (FieldInfo f in Fields(t))
 					if (!f.IsStatic && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(copy, CopyValue(f.GetValue(value), map));
 				return copy;

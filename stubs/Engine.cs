@@ -13,6 +13,8 @@ namespace UnityEngine
 	{
 		/// <summary>While set, new objects are prefab assets: they run no scripts and no lookup sees them.</summary>
 		public static bool buildingAssets;
+		/// <summary>While set, new scene objects wait for FinishLoading to wake, as when Unity loads a scene.</summary>
+		public static bool loadingScene;
 		public const float FrameTime = 1f / 60f;
 
 		static List<GameObject> s_roots = new List<GameObject>();
@@ -30,7 +32,7 @@ namespace UnityEngine
 		public static void Reset(string dataFolder)
 		{
 			s_roots.Clear(); s_coroutines.Clear(); s_toDestroy.Clear(); s_invokes.Clear(); s_prefabs.Clear();
-			s_fixedTime = 0f; frameCount = 0; quit = false; s_quitRequested = false; buildingAssets = false;
+			s_fixedTime = 0f; frameCount = 0; quit = false; s_quitRequested = false; buildingAssets = false; loadingScene = false;
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
@@ -106,8 +108,22 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Ends scene loading: Awake and OnEnable for every script of the active scene, the
+		/// given types first (the script execution order), then the others in hierarchy order.</summary>
+		public static void FinishLoading(params Type[] first)
+		{
+			loadingScene = false;
+			List<MonoBehaviour> all = new List<MonoBehaviour>();
+			foreach (GameObject root in s_roots.ToArray()) CollectBehaviours(root.transform, all, true);
+			Func<MonoBehaviour, int> order = b => { int i = Array.FindIndex(first, t => t.IsInstanceOfType(b)); return i < 0 ? first.Length : i; };
+			List<MonoBehaviour> sorted = new List<MonoBehaviour>();
+			for (int i = 0; i <= first.Length; i++) sorted.AddRange(all.FindAll(b => order(b) == i));
+			foreach (MonoBehaviour b in sorted) if (Live(b) && b.gameObject.activeInHierarchy) Awaken(b);
+		}
+
 		internal static void OnComponentAdded(Component c)
 		{
+			if (loadingScene) return;
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null && Live(b) && c.gameObject.activeInHierarchy) Awaken(b);
 		}
@@ -130,7 +146,7 @@ namespace UnityEngine
 
 		internal static void OnActiveChanged(GameObject go, bool active)
 		{
-			if (go.m_isAsset) return;
+			if (go.m_isAsset || loadingScene) return;
 			List<MonoBehaviour> all = new List<MonoBehaviour>();
 			CollectBehaviours(go.transform, all, true);
 			if (active)
@@ -148,7 +164,7 @@ namespace UnityEngine
 		internal static void OnEnabledChanged(Behaviour c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b == null || !Live(b) || !b.gameObject.activeInHierarchy) return;
+			if (b == null || loadingScene || !Live(b) || !b.gameObject.activeInHierarchy) return;
 			if (b.m_enabled) Awaken(b);
 			else SendDisable(b);
 		}
