@@ -300,6 +300,7 @@ namespace UnityEngine
 		internal float m_waitUntil;
 		internal Coroutine m_waitFor;
 		internal bool m_done;
+		internal int m_startFrame;
 	}
 
 	/// <summary>Instantiate: a deep copy of a hierarchy, serialized fields copied, references

@@ -229,7 +229,7 @@ namespace UnityEngine
 		#region coroutines
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
 		{
-			Coroutine co = new Coroutine { m_owner = owner, m_method = method, m_root = routine };
+			Coroutine co = new Coroutine { m_owner = owner, m_method = method, m_root = routine, m_startFrame = frameCount };
 			co.m_stack.Push(routine);
 			Step(co);
 			if (!co.m_done) s_coroutines.Add(co);
@@ -258,7 +258,8 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in s_coroutines.ToArray())
 			{
-				if (co.m_done) continue;
+				// a yield resumes on a later frame, never the frame the coroutine started in
+				if (co.m_done || co.m_startFrame == frameCount) continue;
 				if (!Live(co.m_owner) || !co.m_owner.gameObject.activeInHierarchy) { co.m_done = true; continue; }
 				if (Time.time + 1e-5f < co.m_waitUntil) continue;
 				if (co.m_waitFor != null && !co.m_waitFor.m_done) continue;
