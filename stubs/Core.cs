@@ -21,7 +21,6 @@ namespace UnityEngine
 		public RequireComponent(Type type) { m_Type0 = type; }
 	}
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -31,7 +30,6 @@ namespace UnityEngine
 		string m_name = "";
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() { return m_id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && m_destroyed); }
@@ -49,7 +47,6 @@ namespace UnityEngine
 		public static void Destroy(Object o) { Engine.QueueDestroy(o); }
 		public static void Destroy(Object o, float delay) { Engine.QueueDestroy(o); }
 		public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
-		public static void DontDestroyOnLoad(Object o) { }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type)
@@ -279,7 +276,6 @@ namespace UnityEngine
 		public void StopCoroutine(string method) { Engine.StopCoroutines(this, method, null); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, null, routine); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
 		public void Invoke(string method, float time) { Engine.Invoke(this, method, time); }
 		public static void print(object message) { Debug.Log(message); }
 	}

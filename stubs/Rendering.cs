@@ -110,14 +110,12 @@ namespace UnityEngine
 		public virtual int height { get; protected set; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture2D : Texture
 	{
 		Color[] m_pixels;
 
 		public Texture2D(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[width * height]; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
 		public int mipmapCount { get { int n = 1, s = Math.Max(width, height); while (s > 1) { s /= 2; n++; } return n; } }
 
@@ -126,10 +124,8 @@ namespace UnityEngine
 			x = Mathf.Clamp(x, 0, width - 1); y = Mathf.Clamp(y, 0, height - 1);
 			return m_pixels[y * width + x];
 		}
-		public void SetPixel(int x, int y, Color c) { m_pixels[y * width + x] = c; }
 		public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
 		public void SetPixels(Color[] colors) { m_pixels = (Color[])colors.Clone(); }
-		public void Apply() { }
 
 		/// <summary>The pixels of a mip level: each level averages 2x2 pixels of the one above.</summary>
 		public Color[] GetPixels(int miplevel)
@@ -227,7 +223,6 @@ namespace UnityEngine
 	{
 		static Dictionary<string, Color> s_globalColors = new Dictionary<string, Color>();
 		public static void SetGlobalColor(string name, Color color) { s_globalColors[name] = color; }
-		public static Color GetGlobalColor(string name) { Color c; return s_globalColors.TryGetValue(name, out c) ? c : Color.clear; }
 	}
 
 	public class Material : Object
@@ -269,13 +264,10 @@ namespace UnityEngine
 		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 		public static Camera main { get { foreach (Camera c in FindObjectsOfType<Camera>()) if (c.CompareTag("MainCamera")) return c; return null; } }
 
@@ -287,13 +279,6 @@ namespace UnityEngine
 			float nx = Screen.width > 0 ? p.x / Screen.width * 2f - 1f : 0f;
 			float ny = Screen.height > 0 ? p.y / Screen.height * 2f - 1f : 0f;
 			return transform.position + transform.rotation * new Vector3(nx * halfWidth, ny * halfHeight, p.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 world)
-		{
-			Vector3 l = Quaternion.Inverse(transform.rotation) * (world - transform.position);
-			float halfHeight = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * l.z;
-			float halfWidth = halfHeight * aspect;
-			return new Vector3((l.x / halfWidth + 1f) * 0.5f * Screen.width, (l.y / halfHeight + 1f) * 0.5f * Screen.height, l.z);
 		}
 	}
 
@@ -314,7 +299,6 @@ namespace UnityEngine
 			isPlaying = true;
 			foreach (Burst b in m_bursts) Emit(b.minCount);
 		}
-		public void Stop() { isPlaying = false; }
 		public void Clear() { }
 
 		public struct Burst
@@ -346,10 +330,7 @@ namespace UnityEngine
 		public void SetFloat(int id, float value) { m_floats[id] = value; }
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 		public float GetFloat(int id) { float v; return m_floats.TryGetValue(id, out v) ? v : 0f; }
-		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public void SetBool(int id, bool value) { m_bools[id] = value; }
-		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-		public bool GetBool(int id) { bool v; return m_bools.TryGetValue(id, out v) && v; }
 	}
 
 	/// <summary>A height map of heightmapResolution² samples (0..1) scaled by heightmapScale.</summary>

@@ -18,7 +18,6 @@ namespace UnityEngine
 		/// <summary>Game time too: the host runs the frames as fast as the machine goes.</summary>
 		public static float realtimeSinceStartup { get { return s_time; } }
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get { return Engine.frameCount; } }
 		internal static void Reset() { s_time = 0f; s_deltaTime = Engine.FrameTime; fixedDeltaTime = 0.02f; timeScale = 1f; inFixedStep = false; }
 		internal static void Advance(float dt) { s_deltaTime = dt; s_time += dt; }
 	}
@@ -37,7 +36,6 @@ namespace UnityEngine
 		public static float GetAxis(string name) { float v; return s_axes.TryGetValue(name, out v) ? v : 0f; }
 		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
 		public static bool GetButtonDown(string name) { return s_buttonsDown.Contains(name); }
-		public static bool GetMouseButton(int b) { return s_mouseHeld[b]; }
 		public static bool GetMouseButtonDown(int b) { return s_mouseDown[b]; }
 		public static bool GetMouseButtonUp(int b) { return s_mouseUp[b]; }
 
@@ -101,7 +99,6 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	/// <summary>Kept in a file in the data folder: read at first use, written on change.</summary>
@@ -157,7 +154,6 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, lines);
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
@@ -168,7 +164,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : defaultValue;
 		}
 		public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", CultureInfo.InvariantCulture); Save(); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 

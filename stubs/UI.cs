@@ -14,7 +14,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> m_listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { m_listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
 		public void RemoveAllListeners() { m_listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in m_listeners.ToArray()) a(); }
 	}
@@ -23,7 +22,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
 		public void RemoveAllListeners() { m_listeners.Clear(); }
 		public void Invoke(T0 arg) { foreach (UnityAction<T0> a in m_listeners.ToArray()) a(arg); }
 	}
@@ -42,8 +40,6 @@ namespace UnityEngine.EventSystems
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public int pointerId { get; set; }
-		public int clickCount { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -72,12 +68,10 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text { get; set; } = "";
-		public int fontSize { get; set; } = 14;
 	}
 
 	public class Image : Graphic
 	{
-		public float fillAmount { get; set; } = 1f;
 	}
 
 	public class Selectable : UIBehaviour
