@@ -45,7 +45,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		public static void Destroy(Object o) { Engine.QueueDestroy(o); }
-		public static void Destroy(Object o, float delay) { Engine.QueueDestroy(o); }
 		public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -216,9 +215,9 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		/// <summary>The object itself first, then its children depth first; inactive children are
-		/// skipped unless asked for, but the children of the object searched from are seen even
-		/// when inactive (as Unity does for an object that was just made from a hidden template).</summary>
+		/// <summary>The object itself first, then its children depth first; a child switched off
+		/// (activeSelf false) is skipped with its children unless asked for. The object searched
+		/// from counts even when inactive, so are its children (as for a copy of a hidden template).</summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
@@ -230,7 +229,7 @@ namespace UnityEngine
 			if (!first && !includeInactive && !t.gameObject.activeSelf) return;
 			foreach (Component c in t.gameObject.m_components)
 				if (c is T && !c.m_destroyed) list.Add((T)(object)c);
-			foreach (Transform child in t.m_children) Collect(child, list, includeInactive || first, false);
+			foreach (Transform child in t.m_children) Collect(child, list, includeInactive, false);
 		}
 		public T GetComponentInParent<T>()
 		{

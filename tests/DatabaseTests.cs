@@ -57,7 +57,7 @@ public class DatabaseTests
 		for (int i = 0; i < Database.PartTypeCount; i++)
 		{
 			PartList list = Database.PartLists(i);
-			Part only = Assert.Single(Enumerable.Range(0, list.Count).Select(list.GetByIndex).Where(p => p.isDefault));
+			Part only = Assert.Single(Enumerable.Range(0, list.Count).Select(list.GetByIndex), p => p.isDefault);
 			Assert.Same(only, list.GetDefault);
 		}
 	}
