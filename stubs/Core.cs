@@ -373,7 +373,7 @@ namespace UnityEngine
 
 		static bool Serialized(FieldInfo f)
 		{
-			if (f.IsNotSerialized || f.IsInitOnly) return false;
+			if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			if (IsEngineType(f.DeclaringType)) return true;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
@@ -409,13 +409,13 @@ namespace UnityEngine
 				foreach (object o in (IList)value) dst.Add(CopyValue(o, map));
 				return dst;
 			}
-			if (t.IsValueType || t.IsSerializable)
+			if (t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false))
 			{
 				if (t.IsValueType) return value;
 				object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				foreach (FieldInfo f in Fields(t))
-					if (!f.IsStatic && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(copy, CopyValue(f.GetValue(value), map));
+					if (!f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(copy, CopyValue(f.GetValue(value), map));
 				return copy;
 			}
 			return value;
