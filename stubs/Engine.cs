@@ -130,9 +130,15 @@ namespace UnityEngine
 
 		internal static void OnInstantiated(GameObject root)
 		{
-			if (!root.activeInHierarchy) return;
+			if (root.activeInHierarchy) WakeTree(root);
+		}
+
+		/// <summary>Awake for every script of the active tree first, then OnEnable, as Unity wakes a
+		/// copied or newly activated hierarchy.</summary>
+		static void WakeTree(GameObject go)
+		{
 			List<MonoBehaviour> all = new List<MonoBehaviour>();
-			CollectBehaviours(root.transform, all, true);
+			CollectBehaviours(go.transform, all, true);
 			foreach (MonoBehaviour b in all) if (!b.m_awoken && Live(b)) { b.m_awoken = true; Call(b, "Awake"); }
 			foreach (MonoBehaviour b in all) if (Live(b) && b.gameObject.activeInHierarchy) Awaken(b);
 		}
@@ -147,18 +153,15 @@ namespace UnityEngine
 		internal static void OnActiveChanged(GameObject go, bool active)
 		{
 			if (go.m_isAsset || loadingScene) return;
-			List<MonoBehaviour> all = new List<MonoBehaviour>();
-			CollectBehaviours(go.transform, all, true);
 			if (active)
 			{
-				foreach (MonoBehaviour b in all) if (!b.m_awoken && Live(b)) { b.m_awoken = true; Call(b, "Awake"); }
-				foreach (MonoBehaviour b in all) if (Live(b) && b.gameObject.activeInHierarchy) Awaken(b);
+				WakeTree(go);
+				return;
 			}
-			else
-			{
-				foreach (MonoBehaviour b in all) SendDisable(b);
-				StopOwnedCoroutines(go);
-			}
+			List<MonoBehaviour> all = new List<MonoBehaviour>();
+			CollectBehaviours(go.transform, all, true);
+			foreach (MonoBehaviour b in all) SendDisable(b);
+			StopOwnedCoroutines(go);
 		}
 
 		internal static void OnEnabledChanged(Behaviour c)
