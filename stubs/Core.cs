@@ -58,25 +58,7 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> found = new List<T>();
-			foreach (GameObject go in Engine.SceneObjects())
-				if (go.activeInHierarchy)
-					foreach (Component c in go.m_components)
-						if (c is T) found.Add((T)(object)c);
-			return found.ToArray();
-		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = (T)Cloner.Clone(original, null, true, position, rotation);
-			return copy;
-		}
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 	}
 
 	public sealed class GameObject : Object
@@ -302,7 +284,7 @@ namespace UnityEngine
 	/// into the copied hierarchy pointed at the copies.</summary>
 	static class Cloner
 	{
-		public static Object Clone(Object original, Transform parent, bool place = false, Vector3 position = default(Vector3), Quaternion rotation = default(Quaternion))
+		public static Object Clone(Object original)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject sourceRoot = original is GameObject ? (GameObject)original : (original as Component)?.gameObject;
@@ -322,8 +304,6 @@ namespace UnityEngine
 			root.name = sourceRoot.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
-			if (parent != null) root.transform.SetParent(parent, false);
-			if (place) { root.transform.position = position; root.transform.rotation = rotation; }
 			Engine.OnInstantiated(root);
 			return original is GameObject ? root : map[original];
 		}

@@ -269,7 +269,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView { get; set; } = 60f;
 		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
-		public static Camera main { get { foreach (Camera c in FindObjectsOfType<Camera>()) if (c.CompareTag("MainCamera")) return c; return null; } }
 
 		/// <summary>Screen pixels plus depth in front of the camera to a world point (perspective).</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 p)
