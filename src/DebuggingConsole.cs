@@ -32,6 +32,12 @@ public class DebuggingConsole : MonoBehaviour
         Instance = this;
         m_label = GetComponentInChildren<Text>();
         m_group = GetComponent<CanvasGroup>();
+        Application.logMessageReceived += HandleLog;
+    }
+
+    void HandleLog(string logString, string stackTrace, LogType type)
+    {
+        AddOutput(logString);
     }
 
     void Start()

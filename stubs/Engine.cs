@@ -37,6 +37,7 @@ namespace UnityEngine
 			Input.Reset();
 			Physics.Reset();
 			Application.dataPath = dataFolder;
+			Application.ResetLog();
 			PlayerPrefs.Reset();
 		}
 

@@ -71,6 +71,13 @@ namespace UnityEngine
 		/// <summary>Ends the loop after the current frame.</summary>
 		public static void Quit() { Engine.s_quitRequested = true; }
 		/// <summary>No renderer here: writes a blank PNG of the screen size times the factor.</summary>
+		public static event LogCallback logMessageReceived;
+		internal static void ResetLog() { logMessageReceived = null; }
+		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		{
+			LogCallback handlers = logMessageReceived;
+			if (handlers != null) handlers(condition, stackTrace, type);
+		}
 		public static void CaptureScreenshot(string path) { CaptureScreenshot(path, 1); }
 		public static void CaptureScreenshot(string path, int superSize)
 		{
@@ -81,21 +88,27 @@ namespace UnityEngine
 		}
 	}
 
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+	/// <summary>Prints each message and hands it to Application.logMessageReceived.</summary>
 	public static class Debug
 	{
-		static void Write(string level, object message)
+		static void Write(string level, object message, LogType type)
 		{
-			Console.WriteLine(level + (message == null ? "Null" : message.ToString()));
+			string text = message == null ? "Null" : message.ToString();
+			Console.WriteLine(level + text);
+			Application.RaiseLog(text, Environment.StackTrace, type);
 		}
-		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
-		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogErrorFormat(Object context, string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
-		public static void LogException(Exception e) { Write("Exception: ", e); }
-		public static void LogException(Exception e, Object context) { Write("Exception: ", e); }
+		public static void Log(object message) { Write("", message, LogType.Log); }
+		public static void Log(object message, Object context) { Write("", message, LogType.Log); }
+		public static void LogWarning(object message) { Write("Warning: ", message, LogType.Warning); }
+		public static void LogWarning(object message, Object context) { Write("Warning: ", message, LogType.Warning); }
+		public static void LogError(object message) { Write("Error: ", message, LogType.Error); }
+		public static void LogError(object message, Object context) { Write("Error: ", message, LogType.Error); }
+		public static void LogErrorFormat(Object context, string format, params object[] args) { Write("Error: ", string.Format(format, args), LogType.Error); }
+		public static void LogException(Exception e) { Write("Exception: ", e, LogType.Exception); }
+		public static void LogException(Exception e, Object context) { Write("Exception: ", e, LogType.Exception); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }

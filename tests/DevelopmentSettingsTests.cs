@@ -29,6 +29,8 @@ public class DevelopmentSettingsTests : SceneTest
 		Assert.False(DebuggingOutput.Instance.IsActive);
 		Assert.True(DebuggingConsole.Instance.IsActive);
 		Assert.Contains("Debug Log:", Show());
+		Do("screen 1920 1080", "wait 0.1");
+		Assert.Matches("Text Text: Debug Log:.*Orientation change", Show());
 		Do("key F");
 		Assert.True(DebuggingOutput.Instance.IsActive);
 		Assert.False(DebuggingConsole.Instance.IsActive);
