@@ -70,7 +70,6 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; }
 		/// <summary>Ends the loop after the current frame.</summary>
 		public static void Quit() { Engine.s_quitRequested = true; }
-		/// <summary>No renderer here: writes a blank PNG of the screen size times the factor.</summary>
 		public static event LogCallback logMessageReceived;
 		internal static void ResetLog() { logMessageReceived = null; }
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
@@ -78,6 +77,7 @@ namespace UnityEngine
 			LogCallback handlers = logMessageReceived;
 			if (handlers != null) handlers(condition, stackTrace, type);
 		}
+		/// <summary>No renderer here: writes a blank PNG of the screen size times the factor.</summary>
 		public static void CaptureScreenshot(string path) { CaptureScreenshot(path, 1); }
 		public static void CaptureScreenshot(string path, int superSize)
 		{
