@@ -35,6 +35,7 @@ namespace UnityEngine
 			s_fixedTime = 0f; frameCount = 0; quit = false; s_quitRequested = false; buildingAssets = false; loadingScene = false;
 			Time.Reset();
 			Input.Reset();
+			Screen.Reset();
 			Physics.Reset();
 			Application.dataPath = dataFolder;
 			Application.ResetLog();

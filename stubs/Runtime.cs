@@ -59,8 +59,10 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1080;
-		public static int height { get; set; } = 1920;
+		public static int width { get; set; }
+		public static int height { get; set; }
+		/// <summary>Each start is on a portrait phone screen.</summary>
+		internal static void Reset() { width = 1080; height = 1920; }
 	}
 
 	public static class Application

@@ -31,7 +31,6 @@ public class DevelopmentSettingsTests : SceneTest
 		Assert.Contains("Debug Log:", Show());
 		Do("screen 1920 1080", "wait 0.1");
 		Assert.Matches("Text Text: Debug Log:.*Orientation change", Show());
-		Do("screen 1080 1920");
 		Do("key F");
 		Assert.True(DebuggingOutput.Instance.IsActive);
 		Assert.False(DebuggingConsole.Instance.IsActive);
