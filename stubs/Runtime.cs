@@ -74,10 +74,10 @@ namespace UnityEngine
 		public static void Quit() { Engine.s_quitRequested = true; }
 		public static event LogCallback logMessageReceived;
 		internal static void ResetLog() { logMessageReceived = null; }
-		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		internal static void RaiseLog(string condition, LogType type)
 		{
 			LogCallback handlers = logMessageReceived;
-			if (handlers != null) handlers(condition, stackTrace, type);
+			if (handlers != null) handlers(condition, Environment.StackTrace, type);
 		}
 		/// <summary>No renderer here: writes a blank PNG of the screen size times the factor.</summary>
 		public static void CaptureScreenshot(string path) { CaptureScreenshot(path, 1); }
@@ -100,7 +100,7 @@ namespace UnityEngine
 		{
 			string text = message == null ? "Null" : message.ToString();
 			Console.WriteLine(level + text);
-			Application.RaiseLog(text, Environment.StackTrace, type);
+			Application.RaiseLog(text, type);
 		}
 		public static void Log(object message) { Write("", message, LogType.Log); }
 		public static void Log(object message, Object context) { Write("", message, LogType.Log); }
