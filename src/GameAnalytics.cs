@@ -173,8 +173,9 @@ public class GameAnalytics : MonoBehaviour
     {
         if (m_trackPlayerPosition)
         {
-            // Started by name, so the coroutine can be stopped by name, but each call while one is
-            // running starts another parallel sampler.
+            // Started by name, so the sampler still running from before a pause is stopped by
+            // name and only one runs.
+            StopCoroutine("TrackPlayerPath");
             StartCoroutine("TrackPlayerPath");
         }
     }

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class AnalyticsTests : SceneTest
@@ -16,5 +17,13 @@ public class AnalyticsTests : SceneTest
 		Do("tap MenuButton", "tap Restart", "tap OK");
 		string crash = Do("drag SteerField -300 0", "wait 4");
 		Assert.Matches("would send 'bikeCrashed' at .* \\{level=t000, reason=ObstacleHit\\}", crash);
+	}
+
+	[Fact]
+	public void ResumingKeepsOnePositionSampler()
+	{
+		Ride();
+		for (int i = 0; i < 3; i++) Do("wait 0.5", "tap MenuButton", "wait 0.5", "tap Close");
+		Assert.Single(Regex.Matches(Do("wait 5"), "would send 'bikePath'"));
 	}
 }
