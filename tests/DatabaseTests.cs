@@ -52,6 +52,13 @@ public class DatabaseTests
 	}
 
 	[Fact]
+	public void FullSuspensionsHaveASprungRear()
+	{
+		foreach (string name in new[] { "SP_FULL_SPRING", "SP_FULL_AIR" })
+			Assert.Contains("suspension_rear", Database.PartLists("Suspension").GetByName(name).prefabName.Split(';').Select(n => n.Trim()));
+	}
+
+	[Fact]
 	public void HasExactlyOneDefaultPartPerTable()
 	{
 		for (int i = 0; i < Database.PartTypeCount; i++)

@@ -223,7 +223,7 @@ namespace Google2u
 			Rows.Add(new SuspensionRow("SP_FNT_SPRING", "suspension_front; suspension_fixed_rear", "FALSE", "100", "0", "0", "1", "2", "2", "3" ));
 			Rows.Add(new SuspensionRow("SP_FNT_AIR", "suspension_front; suspension_fixed_rear", "FALSE", "180", "0", "2", "1", "3", "3", "2" ));
 			Rows.Add(new SuspensionRow("SP_FULL_SPRING", "suspension_front; suspension_rear", "FALSE", "200", "0", "0", "1", "5", "3", "5" ));
-			Rows.Add(new SuspensionRow("SP_FULL_AIR", "suspension_front; suspension_fixed_rear", "FALSE", "500", "0", "2", "1", "6", "4", "3" ));
+			Rows.Add(new SuspensionRow("SP_FULL_AIR", "suspension_front; suspension_rear", "FALSE", "500", "0", "2", "1", "6", "4", "3" ));
 		}
 
 		public static Suspension Instance
