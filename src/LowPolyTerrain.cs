@@ -167,7 +167,7 @@ public class LowPolyTerrain : MonoBehaviour
         }
 
         // Generate the mesh
-        CreateMeshData(true, previewQuality);
+        CreateMeshData(false, previewQuality);
     }
 
     void CreateLowPolyTerrainObject()
@@ -486,9 +486,9 @@ public class LowPolyTerrain : MonoBehaviour
             {
                 // Get color
                 Color col = m_ambientGradient.Evaluate(verticalAngle / verticalRange);
-                colorTotal.x += col.r;
-                colorTotal.y += col.g;
-                colorTotal.z += col.b;
+                colorTotal.x = col.r;
+                colorTotal.y = col.g;
+                colorTotal.z = col.b;
             }
 
             // Straight up: 1 ray, otherwise 360 degrees

@@ -24,7 +24,7 @@ public class TerrainToolTests : World
 	[Fact]
 	public void LowPolyTerrainBuildsAFacetedMeshColouredFromTheSplatMap()
 	{
-		Terrain terrain = MakeTerrain("Hill", 9, new Vector3(16, 4, 16), 0.5f);
+		Terrain terrain = MakeTerrain("Hill", 129, new Vector3(256, 4, 256), 0.5f);
 		TerrainData data = terrain.terrainData;
 		Texture2D splat = new Texture2D(2, 1);
 		splat.SetPixels(new[] { Color.red, Color.green });
@@ -41,19 +41,20 @@ public class TerrainToolTests : World
 		Assert.Same(mesh, child.GetComponent<MeshFilter>().sharedMesh);
 		Assert.False(terrain.enabled);
 		Assert.False(terrain.GetComponent<BoxCollider>().enabled);
-		// 8 x 8 quads, two triangles each, every corner its own vertex
+		// 129 samples over 256 m on the default 5 m grid: 51 x 51 points, 50 x 50 quads, two
+		// triangles each, every corner its own vertex
 		Vector3[] v = mesh.vertices;
 		Vector3[] n = mesh.normals;
 		Color[] colors = mesh.colors;
-		Assert.Equal(8 * 8 * 6, v.Length);
+		Assert.Equal(50 * 50 * 6, v.Length);
 		Assert.Equal(Enumerable.Range(0, v.Length).ToArray(), mesh.triangles);
 		for (int i = 0; i < v.Length; i += 3)
 		{
 			Assert.True(n[i].y > 0.5f && n[i] == n[i + 1] && n[i] == n[i + 2], "one flat upward normal a face");
-			for (int k = i; k < i + 3; k++) Assert.Equal(data.GetInterpolatedHeight(v[k].x / 16, v[k].z / 16), v[k].y, 3);
+			for (int k = i; k < i + 3; k++) Assert.Equal(data.GetInterpolatedHeight(v[k].x / 256, v[k].z / 256), v[k].y, 3);
 			float centreX = (v[i].x + v[i + 1].x + v[i + 2].x) / 3f;
-			if (centreX < 4f) Assert.Equal(Color.red, colors[i]);
-			if (centreX > 12f) Assert.Equal(Color.green, colors[i]);
+			if (centreX < 64f) Assert.Equal(Color.red, colors[i]);
+			if (centreX > 192f) Assert.Equal(Color.green, colors[i]);
 			Assert.True(colors[i] == colors[i + 1] && colors[i] == colors[i + 2]);
 		}
 
@@ -70,6 +71,7 @@ public class TerrainToolTests : World
 	{
 		Terrain terrain = MakeTerrain("Flat", 9, new Vector3(16, 4, 16), 0f);
 		LowPolyTerrain lowPoly = terrain.gameObject.AddComponent<LowPolyTerrain>();
+		Editor.Set(lowPoly, "m_gridWidth", 2f);
 		Editor.Set(lowPoly, "m_vertexColorMode", LowPolyTerrain.VertexColorMode.AmbientOcclusion);
 		Editor.Set(lowPoly, "m_ambientGradient", new Gradient());
 		Editor.Set(lowPoly, "m_aoCollisionLayerMask", (LayerMask)LayerMask.GetMask("Default"));
