@@ -14,8 +14,7 @@ public class DriverParameter : BaseParameter {
     public DriverParameter() { }
 
     /// <summary>
-    /// The flag is ignored. Defaults are applied either way. The gender setter does not flag the
-    /// set dirty.
+    /// The flag is ignored. Defaults are applied either way.
     /// </summary>
     public DriverParameter(bool applyDefaultSettings) {
         fame = 0;
@@ -27,7 +26,7 @@ public class DriverParameter : BaseParameter {
 
     public Gender gender {
         get { return (Gender)gndr; }
-        set { gndr = (int)value; }
+        set { gndr = (int)value; FlagAsDirty(); }
     }
 
     public string name {

@@ -15,13 +15,12 @@ public class StringParameterList : List<string> {
 	}
 	
 	/// <summary>
-	/// Every entry gets a trailing space, so the output ends in ' '. Parsing it back yields an
-	/// extra empty last entry.
+	/// Entries are joined by single spaces, so parsing the output back gives the same entries.
 	/// </summary>
 	public override string ToString(){
 		string output = string.Empty;
 		for(int i = 0; i < Count; i++){
-			output = output + this[i] + ' ';
+			output = output + (i > 0 ? " " : string.Empty) + this[i];
 		}
 		return output;
 	}

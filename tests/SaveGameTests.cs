@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -15,15 +16,25 @@ public class SaveGameTests : World
 		return log.ToString();
 	}
 
+	/// <summary>Runs the action where numbers are written with a decimal comma.</summary>
+	static void InDecimalCommaCulture(Action action)
+	{
+		CultureInfo old = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		CultureInfo.CurrentCulture = comma;
+		try { action(); } finally { CultureInfo.CurrentCulture = old; }
+	}
+
 	[Fact]
 	public void SettingsComeBackAfterRestart()
 	{
 		Assert.Equal(InputUI.UIControlMode.DragBikeCentered, SaveManager.Settings.Current.inputMode);
 		SaveManager.Settings.Current.inputMode = InputUI.UIControlMode.ConstantInverse;
 		SaveManager.Settings.Current.position = new Vector3(1.5f, -2.25f, 30f);
-		SaveManager.Settings.Save();
+		InDecimalCommaCulture(SaveManager.Settings.Save);
 		Restart();
-		Assert.Equal(InputUI.UIControlMode.ConstantInverse, SaveManager.Settings.Current.inputMode);
+		InDecimalCommaCulture(() => Assert.Equal(InputUI.UIControlMode.ConstantInverse, SaveManager.Settings.Current.inputMode));
 		Assert.Equal(new Vector3(1.5f, -2.25f, 30f), SaveManager.Settings.Current.position);
 	}
 
@@ -37,14 +48,34 @@ public class SaveGameTests : World
 		driver.skinColor = new Color(0.25f, 0.5f, 0.875f, 0.125f);
 		driver.fame = 42;
 		driver.hitpoints = 3;
-		SaveManager.Driver.Save(driver);
+		InDecimalCommaCulture(() => SaveManager.Driver.Save(driver));
 		Restart();
-		DriverParameter back = SaveManager.Driver.Load();
+		DriverParameter back = null;
+		InDecimalCommaCulture(() => back = SaveManager.Driver.Load());
 		Assert.Equal(driver.name, back.name);
 		Assert.Equal(driver.gender, back.gender);
 		Assert.Equal(driver.skinColor, back.skinColor);
 		Assert.Equal(driver.fame, back.fame);
 		Assert.Equal(driver.hitpoints, back.hitpoints);
+
+		back.ClearDirtyFlag();
+		back.gender = Gender.Male;
+		Assert.True(back.isDirty, "a changed gender is saved with the driver");
+	}
+
+	[Fact]
+	public void VehicleKeepsItsPartsOverSaveLoadCycles()
+	{
+		VehicleParameter vehicle = new VehicleParameter(0);
+		vehicle.SetPart(0, "FR_RACE");
+		for (int i = 0; i < 3; i++)
+		{
+			SaveManager.Vehicle.Save(vehicle);
+			Restart();
+			vehicle = SaveManager.Vehicle.Load(0);
+		}
+		Assert.Equal("FR_RACE", vehicle.GetPart(0));
+		Assert.Throws<IndexOutOfRangeException>(() => vehicle.GetPart(Database.PartTypeCount));
 	}
 
 	[Fact]

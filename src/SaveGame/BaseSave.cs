@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 namespace SaveGame {
@@ -67,13 +68,15 @@ namespace SaveGame {
                                     fields[i].SetValue(parameter, char.Parse(val));
                                     break;
                                 case "Color":
+                                    // Components are written in the invariant culture, so the comma only ever
+                                    // separates them.
                                     string[] colorTemp = val.Split(',');
-                                    Color col = new Color(float.Parse(colorTemp[0]), float.Parse(colorTemp[1]), float.Parse(colorTemp[2]), float.Parse(colorTemp[3]));
+                                    Color col = new Color(float.Parse(colorTemp[0], CultureInfo.InvariantCulture), float.Parse(colorTemp[1], CultureInfo.InvariantCulture), float.Parse(colorTemp[2], CultureInfo.InvariantCulture), float.Parse(colorTemp[3], CultureInfo.InvariantCulture));
                                     fields[i].SetValue(parameter, col);
                                     break;
                                 case "Vector3":
                                     string[] vectorTemp = val.Split(',');
-                                    Vector3 vec = new Vector3(float.Parse(vectorTemp[0]), float.Parse(vectorTemp[1]), float.Parse(vectorTemp[2]));
+                                    Vector3 vec = new Vector3(float.Parse(vectorTemp[0], CultureInfo.InvariantCulture), float.Parse(vectorTemp[1], CultureInfo.InvariantCulture), float.Parse(vectorTemp[2], CultureInfo.InvariantCulture));
                                     fields[i].SetValue(parameter, vec);
                                     break;
                                 case "StringParameterList":
@@ -104,11 +107,11 @@ namespace SaveGame {
                             Color col = (Color)fields[i].GetValue(parameter);
                             // Colour channels are written with three decimals, so 0.875 stays
                             // exact and finer values are rounded.
-                            val = col.r.ToString("0.000") + "," + col.g.ToString("0.000") + "," + col.b.ToString("0.000") + "," + col.a.ToString("0.000");
+                            val = col.r.ToString("0.000", CultureInfo.InvariantCulture) + "," + col.g.ToString("0.000", CultureInfo.InvariantCulture) + "," + col.b.ToString("0.000", CultureInfo.InvariantCulture) + "," + col.a.ToString("0.000", CultureInfo.InvariantCulture);
                             break;
                         case "Vector3":
                             Vector3 vec = (Vector3)fields[i].GetValue(parameter);
-                            val = vec.x + "," + vec.y + "," + vec.z;
+                            val = vec.x.ToString(CultureInfo.InvariantCulture) + "," + vec.y.ToString(CultureInfo.InvariantCulture) + "," + vec.z.ToString(CultureInfo.InvariantCulture);
                             break;
                         default:
                             // Fields of other types fall back to ToString. A null field throws
