@@ -174,8 +174,8 @@ public class Locomotion3D : MonoBehaviour, ILocomotion
     }
 
     /// <summary>
-    /// Run resets all motion and crash state, so it can restart a ride after a crash. It subscribes
-    /// to the input and time events again on each call.
+    /// Run resets all motion and crash state, so it can restart a ride after a crash. It registers
+    /// the jump receiver again on each call, but holds one subscription to the time events.
     /// </summary>
     public void Run()
     {
@@ -202,6 +202,8 @@ public class Locomotion3D : MonoBehaviour, ILocomotion
         m_input.RegisterJumpEventReceiver(OnJump);
 
         // Register Game events.
+        Game.Instance.gameTime.PlayEvent -= OnPlay;
+        Game.Instance.gameTime.PauseEvent -= OnPause;
         Game.Instance.gameTime.PlayEvent += OnPlay;
         Game.Instance.gameTime.PauseEvent += OnPause;
 

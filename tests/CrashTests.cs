@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,12 @@ public class CrashTests : SceneTest
 		Assert.False(Ragdoll().activeSelf);
 		Assert.InRange(Vector3.Distance(Game.Instance.gameTracks.currentTrack.StartTransform.position, Player.transform.position), 0f, 0.1f);
 		Assert.DoesNotContain("RestartButton", Show());
+		// the restarted ride holds one subscription to the time events
+		foreach (string name in new[] { "PlayEvent", "PauseEvent" })
+		{
+			Delegate handlers = (Delegate)typeof(GameTime).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.Instance.gameTime);
+			Assert.Single(handlers.GetInvocationList(), d => d.Target is Locomotion3D);
+		}
 	}
 
 	[Theory]
