@@ -109,7 +109,8 @@ public class GameTime : MonoBehaviour
 
             if (m_timeTrackingActive)
             {
-                m_trackTimePrepause = Time.time - m_trackTimeStart;
+                // trackTime keeps a value still frozen by a resume that was cut short.
+                m_trackTimePrepause = trackTime;
             }
         }
 

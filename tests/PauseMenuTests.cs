@@ -18,6 +18,12 @@ public class PauseMenuTests : SceneTest
 		Do("tap Close", "wait 1");
 		Assert.True(Time.playing);
 		Assert.True(Player.transform.position.z > paused.z + 5f);
+
+		// paused again while the resume still fades in: the pauses add no track time
+		Do("tap MenuButton");
+		float track = Time.trackTime;
+		Do("wait 3", "tap Close", "tap MenuButton", "wait 1");
+		Assert.InRange(Time.trackTime, track, track + 0.1f);
 	}
 
 	[Fact]
