@@ -98,9 +98,8 @@ public abstract class BikeTrigger : MonoBehaviour
                 Debug.Log("Impact force: " + m_impact.force);
                 OnBikeEnter(true);
             }
-			// Debug lines use m_impact.speed, which is null if the condition above failed and no
-			// earlier collision set it.
-			for(int i = 0; i < collision.contacts.Length; ++i)
+			// Debug lines use m_impact.speed, so they are drawn only once an impact is known.
+			for(int i = 0; m_impact != null && i < collision.contacts.Length; ++i)
 			{
 				ContactPoint cp = collision.contacts[i];
                 Debug.DrawLine(cp.point, cp.point + cp.normal, Color.magenta, 2.0f);
