@@ -28,8 +28,9 @@ public class CamShake : MonoBehaviour
     {
         m_strength = strength;
         m_duration = duration;
-        // Starts the coroutine by name; overlapping shakes run side by side and share the same
-        // fields.
+        // Started by name, so a shake still running is stopped by name and the new one runs to its
+        // end.
+        StopCoroutine("Shake");
         StartCoroutine("Shake");
     }
 

@@ -118,5 +118,7 @@ public class HudArrow : MonoBehaviour
 			// One step per frame; the loop ends on the first frame after OnStopGameplay.
 			yield return null;
 		}
+		m_meshRenderer.enabled = false;
+		m_active = false;
 	}
 }

@@ -173,7 +173,10 @@ public class MeshMerger : MonoBehaviour
 
         combinedMesh.Optimize();
         combinedMesh.RecalculateBounds();
-        combinedMesh.RecalculateNormals();
+        if (!hasNormals)
+        {
+            combinedMesh.RecalculateNormals();
+        }
 
 
         GameObject gameObject = new GameObject("mergedMesh");
@@ -202,7 +205,7 @@ public class MeshMerger : MonoBehaviour
         for (int i = 0; i < inputBones.Length; ++i)
         {
             // find bone in targetBoneList
-            int boneIndex = targetBoneList.FindIndex(t => t.name == inputBones[i].name);
+            int boneIndex = targetBoneList.FindIndex(t => t != null && t.name == inputBones[i].name);
 
             if (boneIndex < 0)
             {

@@ -8,12 +8,11 @@ public class MobileKeys : MonoBehaviour {
     {
 		if(Input.GetKeyDown(KeyCode.Escape))
         {
-            // This only tracks Escape presses; closing the dialog another way leaves the flag out
-            // of step.
+            // Escape toggles the dialog; its Cancel button clears the flag too.
             m_quitDialogVisible = !m_quitDialogVisible;
             if(m_quitDialogVisible)
             {
-                Game.Instance.gameUI.dialogConfirm.Show("Quit", "Current progress will be lost!", Application.Quit, null);
+                Game.Instance.gameUI.dialogConfirm.Show("Quit", "Current progress will be lost!", Application.Quit, () => m_quitDialogVisible = false);
             }
             else
             {

@@ -68,8 +68,8 @@ public class ParentConstraint : MonoBehaviour
 			}
 		}
 		
-		// Throws if no driver was assigned and no name given, as m_driver is then null.
-		if(m_keepInitialOffset)
+		// Without a driver yet, SetDriver takes the offset once one is assigned.
+		if(m_keepInitialOffset && m_driver != null)
 		{
 			m_posOffset = transform.position - m_driver.position;
 		}

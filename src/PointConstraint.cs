@@ -35,8 +35,8 @@ public class PointConstraint : MonoBehaviour
 			}
 		}
 
-		// Needs a driver here; with neither driver nor name this throws.
-		if(m_keepInitialOffset)
+		// With neither driver nor name there is no offset to keep.
+		if(m_keepInitialOffset && m_driver != null)
 		{
 			// Offset is fixed at start; later driver rotation does not turn it.
 			m_offset = transform.position - m_driver.position;

@@ -33,7 +33,7 @@ public class Version : MonoBehaviour {
 			
 			// Only the first two dot-separated fields are parsed. A text "2.13.5" gives main 2 and
 			// sub 13, and the whole string is kept as FullVersion.
-			if(int.TryParse(version[0], out main) && int.TryParse(version[1], out sub)){
+			if(version.Length > 1 && int.TryParse(version[0], out main) && int.TryParse(version[1], out sub)){
 				MainVersion = main;
 				SubVersion	= sub;
 				FullVersion = fullVersionString;
