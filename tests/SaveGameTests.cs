@@ -1,21 +1,10 @@
 using System;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class SaveGameTests : World
 {
-	/// <summary>Runs the action and gives back what it printed.</summary>
-	static string Printed(Action action)
-	{
-		TextWriter old = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { action(); } finally { Console.SetOut(old); }
-		return log.ToString();
-	}
-
 	/// <summary>Runs the action where numbers are written with a decimal comma.</summary>
 	static void InDecimalCommaCulture(Action action)
 	{
@@ -86,7 +75,7 @@ public class SaveGameTests : World
 		PlayerPrefs.SetString("usr_settings", "inMode=1\tpos=1,x,3\t");
 		DriverParameter driver = null;
 		SettingsParameter settings = null;
-		string log = Printed(() => { driver = SaveManager.Driver.Load(); settings = SaveManager.Settings.Current; });
+		string log = Editor.Printed(() => { driver = SaveManager.Driver.Load(); settings = SaveManager.Settings.Current; });
 		Assert.Contains("fm(Int32): lots", log);
 		Assert.Contains("pos(Vector3): 1,x,3", log);
 		Assert.Equal("Ada", driver.name);
