@@ -37,8 +37,8 @@ public class Locomotion3DCurves
             Keyframe[] keys = new Keyframe[5];
 
             // Top speed grows linearly with the speed stat, e.g. speed 0.5 gives 0.5 * 13 + 12 =
-            // 18.5; the brake constant is reused here as the speed span.
-            float maxSpeed = m_parameter.speed * TOP_BRAKE_MIN + TOP_SPEED_MIN;
+            // 18.5.
+            float maxSpeed = m_parameter.speed * (TOP_SPEED_MAX - TOP_SPEED_MIN) + TOP_SPEED_MIN;
             // Phase sits between 0.2 and 0.8 when both stats are 0..1, e.g. acceleration 0.5 and
             // speed 0.5 give 0.5 * 0.6 + 0.2 = 0.5.
             float phase = ((m_parameter.acceleration + m_parameter.speed) * 0.5f) * 0.6f + 0.2F;
@@ -48,7 +48,7 @@ public class Locomotion3DCurves
             float pInc2 = Mathf.Lerp(0.0f, pInc, 0.3f);
             float pDec = Mathf.Lerp(pInc, maxSpeed, 0.5f);
             // Peak force runs from 200 at acceleration 0 to 400 at acceleration 1.
-            float max = TOP_ACCELERATION_MIN + m_parameter.acceleration * 200.0f;
+            float max = TOP_ACCELERATION_MIN + m_parameter.acceleration * (TOP_ACCELERATION_MAX - TOP_ACCELERATION_MIN);
             float gInf = Mathf.Sqrt(m_parameter.grip) * 0.3f + 0.7f;    //say grip influence on acceleration between 1.0-0.7
             //as it's all about torque levering, low speed top acceleration
 
@@ -80,17 +80,17 @@ public class Locomotion3DCurves
 
             // Steering spans a narrower speed range than acceleration, e.g. speed 0.5 gives (2.0 *
             // 13 * 0.5) + 12 = 25.
-            float maxSpeed = (m_parameter.speed + 1.5f) * TOP_BRAKE_MIN * 0.5f + TOP_SPEED_MIN;
+            float maxSpeed = (m_parameter.speed + 1.5f) * (TOP_SPEED_MAX - TOP_SPEED_MIN) * 0.5f + TOP_SPEED_MIN;
             float phase = (m_parameter.handling) * 0.6f + 0.2F;
 
             float pInc = phase * maxSpeed;
             float pInc2 = Mathf.Lerp(0.0f, pInc, 0.5f);
             float pDec = Mathf.Lerp(pInc, maxSpeed, 0.5f);
             // Low-speed floor of steering, 50 at handling 0 up to 200 at handling 1.
-            float max = LOW_HANDLING_MIN + m_parameter.handling * 150.0f;
+            float max = LOW_HANDLING_MIN + m_parameter.handling * (LOW_HANDLING_MAX - LOW_HANDLING_MIN);
             // Delta lifts the start value to 400 + handling * 50, so the curve falls from 400..450
             // down to max at top speed.
-            float delta = 400.0f + m_parameter.handling * 50.0f - max;
+            float delta = TOP_HANDLING_MIN + m_parameter.handling * (TOP_HANDLING_MAX - TOP_HANDLING_MIN) - max;
 
             keys[0] = new Keyframe(0, max + delta, 0.0f, 0.0f);
             keys[1] = new Keyframe(pInc2, max + delta*0.9f, 0.0f, 0.0f);
@@ -116,7 +116,7 @@ public class Locomotion3DCurves
 
             // Speed at which braking reaches its full strength, e.g. speed 0 gives 13 * 0.5 + 12 =
             // 18.5.
-            float stop = (1.0f + m_parameter.speed) * TOP_BRAKE_MIN * 0.5f + TOP_SPEED_MIN;
+            float stop = (1.0f + m_parameter.speed) * (TOP_SPEED_MAX - TOP_SPEED_MIN) * 0.5f + TOP_SPEED_MIN;
             // Higher braking and handling pull the phase down, from 0.4 at both zero to 0.2 at
             // both one.
             float phase = (2.0f - (m_parameter.braking + m_parameter.handling)) * 0.5f * 0.2f + 0.2f;
@@ -127,8 +127,8 @@ public class Locomotion3DCurves
             float max = m_parameter.grip * 0.5f +0.5f;                      //base brake always contains grip influence, also visible in the slope between 0f..0.1f
             // Base brake rate at standstill, scaled by grip and up to three times by the braking
             // stat.
-            float maxRate = max * (1.0f + m_parameter.braking * 2.0f);
-            float delta = max * (TOP_BRAKE_MIN + m_parameter.braking * 9.0f) - maxRate;
+            float maxRate = max * (LOW_BRAKE_MIN + m_parameter.braking * (LOW_BRAKE_MAX - LOW_BRAKE_MIN));
+            float delta = max * (TOP_BRAKE_MIN + m_parameter.braking * (TOP_BRAKE_MAX - TOP_BRAKE_MIN)) - maxRate;
 
             keys[0] = new Keyframe(0, maxRate, 0.0f, 0.0f);
             keys[1] = new Keyframe(pInc2, maxRate + delta * 0.9f, 0.0f, 0.0f);
@@ -158,7 +158,7 @@ public class Locomotion3DCurves
             Keyframe[] keys = new Keyframe[3];
 
             //need to figure out how grip and speed can influence the deceleration during 'sliding', which could happen from different propellings, like steering
-            float stop = m_parameter.speed * TOP_BRAKE_MIN + TOP_SPEED_MIN;
+            float stop = m_parameter.speed * (TOP_SPEED_MAX - TOP_SPEED_MIN) + TOP_SPEED_MIN;
             // Grip moves the midpoint between 30% and 70% of the speed range.
             float pInc = stop * (0.3f + m_parameter.grip * 0.4f);   //grip always defines the dection, the higher the speed - the bigger the slope, same for the grip...
 
@@ -167,7 +167,7 @@ public class Locomotion3DCurves
             float maxLow = LOW_SLIDE_DRAG_MIN + m_parameter.grip * (LOW_SLIDE_DRAG_MAX - LOW_SLIDE_DRAG_MIN);
             // At standstill the factor stays near 1, from 0.999 to about 1.0 with grip, so slow
             // slides barely lose speed.
-            float maxHigh = TOP_SLIDE_DRAG_MIN + m_parameter.grip * 0.0009999871f;  //remaining speed gets added up, but it's good for making high speeds a bit more drifty...
+            float maxHigh = TOP_SLIDE_DRAG_MIN + m_parameter.grip * (TOP_SLIDE_DRAG_MAX - TOP_SLIDE_DRAG_MIN);  //remaining speed gets added up, but it's good for making high speeds a bit more drifty...
             float delta = maxHigh - maxLow;
 
             keys[0] = new Keyframe(0, maxLow + delta, 0.0f, 0.0f);
