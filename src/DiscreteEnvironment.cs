@@ -50,7 +50,7 @@ public class DiscreteEnvironment : MonoBehaviour
         {
             for (int z = 0; z < sizeZ; z++)
             {
-                GameObject instance = (GameObject)GameObject.Instantiate(source);
+                GameObject instance = GameObject.Instantiate(source);
                 // Boxes are lowered by three quarters of their height so the top sits above the
                 // quantised level.
                 instance.transform.position = new Vector3(x * grain, QuantizeHeight(cache[x, z]) - 0.75f*maxHeightAbsDiff, z * grain);

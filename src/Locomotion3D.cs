@@ -415,8 +415,8 @@ public class Locomotion3D : MonoBehaviour, ILocomotion
         Vector2D forceFront = (1.0f + m_forceBalance) * GetForceForWheel(wheelDirectionFront,   m_hitFront.normal, m_wheelCenterTransformFront.position, accelByTurn, m_inputBreak * 0.5f);
         Vector2D forceRear  = (1.0f - m_forceBalance) * GetForceForWheel(m_forward,             m_hitRear.normal,  m_wheelCenterTransformRear.position, m_inputAccelerate, m_inputBreak * 0.5f);
 
-        AddForceAtPoint((Vector2D)m_wheelCenterTransformFront.position, forceFront, m_wheelContactFront);
-        AddForceAtPoint((Vector2D)m_wheelCenterTransformRear.position, forceRear, m_wheelContactRear);
+        AddForceAtPoint(m_wheelCenterTransformFront.position, forceFront, m_wheelContactFront);
+        AddForceAtPoint(m_wheelCenterTransformRear.position, forceRear, m_wheelContactRear);
 
         // Rotation speed is damped by 55 per second. The per-step factor 1 - dt*55 turns negative
         // once the fixed step exceeds about 0.018 s, so this relies on a small fixed step.
@@ -425,7 +425,7 @@ public class Locomotion3D : MonoBehaviour, ILocomotion
         // integrated. This call order must stay in place.
         m_velocity = m_velocity * (1.0f - deltaTime * m_velocityDrag) + m_forceSum * deltaTime;
         m_velocityXZMagnitude = m_velocity.magnitude;
-        m_forceSum = (Vector2D)Vector2.zero;
+        m_forceSum = Vector2.zero;
         m_rotationMomentum = 0.0f;
 
         m_position += new Vector3(m_velocity.x * deltaTime, 0.0f, m_velocity.z * deltaTime);
@@ -716,7 +716,7 @@ public class Locomotion3D : MonoBehaviour, ILocomotion
         Vector2D slideDragForce = distanceFromVelocityVector * normalVecForward * slideDrag;
 
         // Downhill.
-        Vector2D downhillForce = Vector2D.Dot((Vector2D)normal, rollDirection) * rollDirection * -m_gravity * m_downhillForceScale;
+        Vector2D downhillForce = Vector2D.Dot(normal, rollDirection) * rollDirection * -m_gravity * m_downhillForceScale;
 
         // Wheel on ground:
         bool movingForward = Vector2D.Dot(m_velocity, rollDirection) > 0.0f;
@@ -760,7 +760,7 @@ public class Locomotion3D : MonoBehaviour, ILocomotion
             return;
         }
 
-        float distance = DistanceToLine(point, force, magnitude, (Vector2D)m_centerOfGravity);
+        float distance = DistanceToLine(point, force, magnitude, m_centerOfGravity);
 
         m_forceSum = m_forceSum + force * contact;
         m_rotationMomentum += distance * magnitude * contact;

@@ -199,7 +199,7 @@ public class MeshMerger : MonoBehaviour
     }
 
 
-    private Dictionary<Int32, Int32> CreateBoneList(Transform[] inputBones, Matrix4x4[] inputBindPoses, ref List<Transform> targetBoneList, ref List<Matrix4x4> targetBindPoses)
+    private Dictionary<int, int> CreateBoneList(Transform[] inputBones, Matrix4x4[] inputBindPoses, ref List<Transform> targetBoneList, ref List<Matrix4x4> targetBindPoses)
     {
         Dictionary<int, int> boneLookUp = new Dictionary<int, int>();
         for (int i = 0; i < inputBones.Length; ++i)

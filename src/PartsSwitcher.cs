@@ -33,7 +33,7 @@ public class PartsSwitcher : MonoBehaviour
 	// Create a new row
 	PartsSwitcherRow CreateRow(string title)
 	{
-		RectTransform newRow = Instantiate(m_rowPrefab) as RectTransform;
+		RectTransform newRow = Instantiate(m_rowPrefab);
 		newRow.gameObject.name = title + "_partSelection";
 		newRow.SetParent(m_rowPrefab.transform.parent, false);
 

@@ -44,7 +44,7 @@ public class VehicleParameterMeter : MonoBehaviour
 	ProgressBar CreateRow(string title)
 	{
 		// Clones share the template's parent so layout groups arrange them.
-		RectTransform newRow = Object.Instantiate(m_rowPrefab) as RectTransform;
+		RectTransform newRow = Object.Instantiate(m_rowPrefab);
 		newRow.gameObject.name = title + "_meter";
 		newRow.GetComponentInChildren<Text>().text = title;
 		newRow.SetParent(m_rowPrefab.transform.parent, false);
