@@ -314,7 +314,6 @@ public class LowPolyTerrain : MonoBehaviour
         // Temporary int array
         int[] tempTriangles = new int[6] { 0, 1, 2, 3, 4, 5 };
         int dataIndex;
-        int indexInMap;
 
         // Vertex color
         Color vertexColor = Color.magenta;

@@ -126,27 +126,23 @@ public struct Vector2D
 	// Vector2
 	public static implicit operator Vector2D(Vector2 v2)
 	{
-		Vector2D x = new Vector2D(v2);
-		return x;
+		return new Vector2D(v2);
 	}
  
 	public static implicit operator Vector2D(Vector3 v3)
 	{
-		Vector2D x = new Vector2D(v3);
-		return x;
+		return new Vector2D(v3);
 	}
  
 	public static implicit operator Vector2(Vector2D v2D)
 	{
-		Vector2 x = new Vector2(v2D.x, v2D.z);
-		return x;
+		return new Vector2(v2D.x, v2D.z);
 	}
  
 	public static implicit operator Vector3(Vector2D v2D)
 	{
 		// Height is always 0 when converting back to 3D.
-		Vector3 x = new Vector3(v2D.x, 0f, v2D.z);
-		return x;
+		return new Vector3(v2D.x, 0f, v2D.z);
 	}
 	
  
