@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-public partial class InputGamepad : InputMethod
+public class InputGamepad : InputMethod
 {
     [SerializeField] float m_filterStrength = 10.0f;
 

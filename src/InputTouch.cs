@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-public partial class InputTouch : InputMethod
+public class InputTouch : InputMethod
 {
     public enum TouchControlMode
     {
